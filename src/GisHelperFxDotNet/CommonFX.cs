@@ -77,7 +77,7 @@ namespace GisHelperFx
                 while ((x = work.IndexOf(p_splitter)) >= 0)
                 {
                     index++;
-                    res[index] = work.Substring(0, x + 1).TrimEnd();
+                    res[index] = work.Substring(0, x).TrimEnd();
                     work = work.Substring(x + p_splitter.Length);
                 }
                 return res;
