@@ -18,9 +18,10 @@ namespace GisHelperFxExample
 
             string source = Path.Combine(Path.GetTempPath(), "GisHelperFxExample");
             string target = source + "Copy";
-            Directory.CreateDirectory(Path.Combine(source, "sub"));
-            File.WriteAllText(Path.Combine(source, "sub", "a.txt"), "a");
-            File.SetAttributes(Path.Combine(source, "sub", "a.txt"), FileAttributes.ReadOnly);
+            string file = Path.Combine(source, "sub", "a.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "a");
+            File.SetAttributes(file, FileAttributes.ReadOnly);
             Console.WriteLine("CFX_RemoveReadOnlyFlag: " + CommonFX.CFX_RemoveReadOnlyFlag(source, true));
             Console.WriteLine("CFX_CopyDir: " + CommonFX.CFX_CopyDir(source, target) + ", " + File.ReadAllText(Path.Combine(target, "sub", "a.txt")));
             Directory.Delete(source, true);
