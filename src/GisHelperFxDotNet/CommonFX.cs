@@ -80,6 +80,12 @@ namespace GisHelperFx
                     res[index] = work.Substring(0, x).TrimEnd();
                     work = work.Substring(x + p_splitter.Length);
                 }
+                // the text after the last splitter
+                if (work.TrimEnd().Length > 0)
+                {
+                    index++;
+                    res[index] = work.TrimEnd();
+                }
                 return res;
             }
             catch (Exception ex)
@@ -129,7 +135,7 @@ namespace GisHelperFx
                     else
                     {
                         System.IO.FileInfo objects_fi = new System.IO.FileInfo(objects[i]);
-                        objects_fi.Attributes = System.IO.FileAttributes.Normal;
+                        objects_fi.IsReadOnly = false;
                     }
                 }
                 return true;
@@ -158,7 +164,7 @@ namespace GisHelperFx
                     NTAccount userreference = (new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null).Translate(typeof(NTAccount))) as NTAccount;
                     FileSystemAccessRule rule_write_user = new FileSystemAccessRule(
                         userreference as IdentityReference,
-                        FileSystemRights.FullControl,
+                        FileSystemRights.Modify,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
                         AccessControlType.Allow);

@@ -53,7 +53,7 @@ namespace GisHelperFxDotNet.Tests
         }
 
         [Fact]
-        public void StringSpliTrim_KeepsTheTextBeforeEachSplitterTrimmed()
+        public void StringSpliTrim_KeepsEveryPieceTrimmed()
         {
             string[] res = CommonFX.CFX_StringSpliTrim("a ;b ;c;", ";");
             Assert.Equal(257, res.Length);
@@ -61,6 +61,9 @@ namespace GisHelperFxDotNet.Tests
 
             res = CommonFX.CFX_StringSpliTrim("one , two, ", ", ");
             Assert.Equal(new string[] { "one", "two", null }, new string[] { res[0], res[1], res[2] });
+
+            res = CommonFX.CFX_StringSpliTrim("a;b ", ";");
+            Assert.Equal(new string[] { "a", "b", null }, new string[] { res[0], res[1], res[2] });
         }
 
         [Fact]
