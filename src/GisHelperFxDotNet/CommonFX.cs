@@ -1,7 +1,5 @@
 using GisTypeLib.Structures;
 using System;
-using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Security;
 using System.Security.AccessControl;
 using System.Security.Permissions;
@@ -230,9 +228,9 @@ namespace GisHelperFx
             try
             {
                 string destdirtmp = p_destdir;
-                if (!destdirtmp.EndsWith(Conversions.ToString(System.IO.Path.DirectorySeparatorChar)))
+                if (!destdirtmp.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                 {
-                    destdirtmp += Conversions.ToString(System.IO.Path.DirectorySeparatorChar);
+                    destdirtmp += System.IO.Path.DirectorySeparatorChar.ToString();
                 }
 
                 if (!System.IO.Directory.Exists(destdirtmp))
