@@ -29,7 +29,7 @@ namespace GisHelperFx
                 s__Version result = new s__Version();
                 p_string = p_string.Replace("[", String.Empty);
                 p_string = p_string.Replace("]", String.Empty);
-                string[] spl = p_string.Split(Convert.ToChar("."));
+                string[] spl = p_string.Split('.');
                 result.Major = Convert.ToInt32(spl[0]);
                 result.Minor = Convert.ToInt32(spl[1]);
                 result.BuildNumber = Convert.ToInt32(spl[2]);
@@ -50,7 +50,7 @@ namespace GisHelperFx
                 s__Version result = new s__Version();
                 p_string = p_string.Replace("[", "");
                 p_string = p_string.Replace("]", "");
-                string[] spl = p_string.Split(Convert.ToChar("."));
+                string[] spl = p_string.Split('.');
                 result.Major = Convert.ToInt32(spl[0]);
                 result.Minor = Convert.ToInt32(spl[1]);
                 result.BuildNumber = Convert.ToInt32(spl[2]);
@@ -99,7 +99,7 @@ namespace GisHelperFx
                 string result = "";
                 p_string = p_string.Replace("[", "");
                 p_string = p_string.Replace("]", "");
-                string[] spl = p_string.Split(Convert.ToChar("."));
+                string[] spl = p_string.Split('.');
                 result = String.Empty + (spl[0]).PadLeft(4, '0') + (spl[1]).PadLeft(4, '0') + (spl[2]).PadLeft(4, '0')
                     + (spl[3]).PadLeft(4, '0');
                 return result;
@@ -161,7 +161,7 @@ namespace GisHelperFx
 
                     NTAccount userreference = (new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null).Translate(typeof(NTAccount))) as NTAccount;
                     FileSystemAccessRule rule_write_user = new FileSystemAccessRule(
-                        userreference as IdentityReference,
+                        userreference,
                         FileSystemRights.Modify,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
@@ -202,7 +202,7 @@ namespace GisHelperFx
                     SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null).Translate(typeof(NTAccount))) as
                     NTAccount;
                     FileSystemAccessRule rule_write_Admin = new FileSystemAccessRule(
-                        adminreference as IdentityReference,
+                        adminreference,
                         FileSystemRights.FullControl,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
