@@ -13,7 +13,7 @@ namespace GisHelperFx
         {
             try
             {
-                return String.Empty + p_ver.Major.ToString() + "." + p_ver.Minor.ToString() + "." + p_ver.BuildNumber.ToString() + "."
+                return p_ver.Major.ToString() + "." + p_ver.Minor.ToString() + "." + p_ver.BuildNumber.ToString() + "."
                     + p_ver.Revision.ToString();
             }
             catch (Exception ex)
@@ -96,13 +96,11 @@ namespace GisHelperFx
         {
             try
             {
-                string result = "";
                 p_string = p_string.Replace("[", "");
                 p_string = p_string.Replace("]", "");
                 string[] spl = p_string.Split('.');
-                result = String.Empty + (spl[0]).PadLeft(4, '0') + (spl[1]).PadLeft(4, '0') + (spl[2]).PadLeft(4, '0')
-                    + (spl[3]).PadLeft(4, '0');
-                return result;
+                return spl[0].PadLeft(4, '0') + spl[1].PadLeft(4, '0') + spl[2].PadLeft(4, '0')
+                    + spl[3].PadLeft(4, '0');
             }
             catch (Exception ex)
             {
