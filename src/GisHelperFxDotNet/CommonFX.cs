@@ -273,11 +273,10 @@ namespace GisHelperFx
             {
                 // split 
                 var hsbyte = p_hs.TrimEnd(';').Split(';');
-                ulong[] res = new ulong[hsbyte.Length - 1 + 1];
-                for (int i = 0; i <= hsbyte.Length - 1; i++)
+                ulong[] res = new ulong[hsbyte.Length];
+                for (int i = 0; i < hsbyte.Length; i++)
                 {
-                    string hsbyte_new = hsbyte[i].Replace("-", string.Empty);
-                    res[i] = ulong.Parse(hsbyte_new, System.Globalization.NumberStyles.HexNumber);
+                    res[i] = ulong.Parse(hsbyte[i].Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
 
                 }
 
